@@ -34,8 +34,8 @@ public class FireController : MonoBehaviour {
 			Destroy (gameObject);
 			number ++;
 			gm.time += 10;
-			gm.Display();
 			gm.score ++;
+			gm.Display();
         }
 
 	}

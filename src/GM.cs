@@ -105,7 +105,7 @@ public class GM : MonoBehaviour {
 		EarnMoneyText.text = ((int)(GlobalTime * 1.5)).ToString ();
 
 		// Truncated GlobalTime*1.5*(1+currcar+PrestigeUpgrade): 40 s, car 2, prestige 1 pays 240.
-		PlayerPrefs.SetInt ("Money", PlayerPrefs.GetInt ("Money") + ((int)(GlobalTime * 1.5 * (1 + PlayerPrefs.GetInt ("currcar") + PlayerPrefs.GetInt ("PrestigeUpgrade")))));
+		PlayerPrefs.SetInt ("Money", PlayerPrefs.GetInt ("Money") + ((int)(GlobalTime * 1.5 * (1 + PlayerPrefs.GetInt ("currcar") + PlayerPrefs.GetInt ("PrestigeUpgrade" + PlayerPrefs.GetInt ("currcar"))))));
 
 		Pause (0);
 	}
@@ -115,7 +115,7 @@ public class GM : MonoBehaviour {
 		EarnMoneyText.text = (((int)(GlobalTime * 1.5)) * 2).ToString ();
 
 		// Adds the GameOver payout once more, so one call doubles the round's pay.
-		PlayerPrefs.SetInt ("Money", PlayerPrefs.GetInt ("Money") + ((int)(GlobalTime * 1.5 * (1 + PlayerPrefs.GetInt ("currcar") + PlayerPrefs.GetInt ("PrestigeUpgrade")))));
+		PlayerPrefs.SetInt ("Money", PlayerPrefs.GetInt ("Money") + ((int)(GlobalTime * 1.5 * (1 + PlayerPrefs.GetInt ("currcar") + PlayerPrefs.GetInt ("PrestigeUpgrade" + PlayerPrefs.GetInt ("currcar"))))));
 
 	}
 
