@@ -288,8 +288,8 @@ public class MenuManager : MonoBehaviour
 
     /// <summary>
     /// i selects the stat: 1 acceleration, 2 max speed, 3 handling, 4 prestige. Nothing happens
-    /// when money is short or the level is already 5. Money is written to PlayerPrefs at once, but
-    /// the new level only reaches PlayerPrefs when SavePP runs from GotoGame.
+    /// when money is short or the level is already 5. Money and the new level are written to
+    /// PlayerPrefs at once.
     /// </summary>
     public void BuyUpgrade(int i)
     {
@@ -297,31 +297,35 @@ public class MenuManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("Money", PlayerPrefs.GetInt("Money") - (100 * (currcar + 1) * (AccelerationUpgrade[currcar] + 1)));
             AccelerationUpgrade[currcar] += 1;
+            PlayerPrefs.SetInt("AccelerationUpgrade" + currcar, AccelerationUpgrade[currcar]);
             Display();
         }
         if (i == 2 && (100 * (currcar + 1) * (MaxSpeedUpgrade[currcar] + 1)) <= PlayerPrefs.GetInt("Money") && MaxSpeedUpgrade[currcar] < 5)
         { 
             PlayerPrefs.SetInt("Money", PlayerPrefs.GetInt("Money") - (100 * (currcar + 1) * (MaxSpeedUpgrade[currcar] + 1)));
             MaxSpeedUpgrade[currcar] += 1;
+            PlayerPrefs.SetInt("MaxSpeedUpgrade" + currcar, MaxSpeedUpgrade[currcar]);
             Display();
         }
         if (i == 3 && (100 * (currcar + 1) * (HandleabilityUpgrade[currcar] + 1)) <= PlayerPrefs.GetInt("Money") && HandleabilityUpgrade[currcar] < 5)
         {
             PlayerPrefs.SetInt("Money", PlayerPrefs.GetInt("Money") - (100 * (currcar + 1) * (HandleabilityUpgrade[currcar] + 1)));
             HandleabilityUpgrade[currcar] += 1;
+            PlayerPrefs.SetInt("HandleabilityUpgrade" + currcar, HandleabilityUpgrade[currcar]);
             Display();
         }
         if (i == 4 && (100 * (currcar + 1) * (PrestigeUpgrade[currcar] + 1)) <= PlayerPrefs.GetInt("Money") && PrestigeUpgrade[currcar] < 5)
         {
             PlayerPrefs.SetInt("Money", PlayerPrefs.GetInt("Money") - (100 * (currcar + 1) * (PrestigeUpgrade[currcar] + 1)));
             PrestigeUpgrade[currcar] += 1;
+            PlayerPrefs.SetInt("PrestigeUpgrade" + currcar, PrestigeUpgrade[currcar]);
             Display();
         }
     }
 
     /// <summary>
     /// A car costs currcar × 10000, so car 0 is free and car 3 costs 30000. Ownership is saved
-    /// straight away, unlike upgrade levels.
+    /// straight away.
     /// </summary>
     public void BuyACar()
     {

@@ -102,6 +102,8 @@ public class GameTests
         Assert.Equal("100", Text("Money"));
         Assert.Equal(new[] { "200", "200", "200" }, new[] { Text("MaxSpeedCost"), Text("HandlingCost"), Text("PrestigeCost") });
         Assert.Equal(1, Filled("MaxSpeed"));
+        Game.Open();
+        Assert.Equal(5, Filled("Acceleration"));
     }
 
     [Fact]
