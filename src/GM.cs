@@ -60,15 +60,15 @@ public class GM : MonoBehaviour {
 
 
 		StartCoroutine ("Timer");
-		// Integer Range excludes 4, giving 0..3, so location and PlayerSpawnpoint need four
-		// entries.
-		randomTrace = Mathf.RoundToInt(Random.Range (0, 4));
+		// Integer Range excludes flags.Length, so location and PlayerSpawnpoint need an entry for
+		// each track in flags.
+		randomTrace = Random.Range (0, flags.Length);
 
 		maxScore = flags[randomTrace];
 
 		location [randomTrace].SetActive (true);
 
-		var car = Instantiate(PlayerCar[PlayerPrefs.GetInt("currcar")], PlayerSpawnpoint [randomTrace].position, PlayerSpawnpoint[randomTrace].rotation);
+		Instantiate(PlayerCar[PlayerPrefs.GetInt("currcar")], PlayerSpawnpoint [randomTrace].position, PlayerSpawnpoint[randomTrace].rotation);
 
 
 	}

@@ -115,11 +115,6 @@ namespace UnityEngine
         public static int Range(int min, int max) => numbers.Next(min, max);
     }
 
-    public static class Mathf
-    {
-        public static int RoundToInt(float f) => (int)Math.Round(f);
-    }
-
     public struct Vector3
     {
         public float x, y, z;
