@@ -480,7 +480,7 @@ public class MenuManager : MonoBehaviour
 
         PlayerPrefs.SetInt("Regime", i);
         PlayerPrefs.SetInt("currcar", currcar);
-        (FindObjectOfType(typeof(LANRIDORFlurry)) as LANRIDORFlurry).pSetEventStr("Tap Play Game");
+        FindObjectOfType<LANRIDORFlurry>().pSetEventStr("Tap Play Game");
         Application.LoadLevel(1); 
     }
 
