@@ -18,7 +18,6 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
-
         // Takes effect at the end of the frame.
         public static void Destroy(GameObject obj) => Application.doomed.Add(obj);
 
